@@ -9,19 +9,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Forms;
-using Excel;
 using ExcelX.ExcelLib;
-using ReflectionStudio.Components.Common;
-using ReflectionStudio.Components.Dialog;
 using ReflectionStudio.Components.UserControls;
-using ReflectionStudio.Core.CRMServ;
 using ReflectionStudio.Core.Database;
 using ReflectionStudio.Core.Events;
-using ReflectionStudio.Core.Reporting;
-using ReflectionStudio.Core.Reporting.ExcelMLReport;
 using ReflectionStudio.Core.Report.ExcelReport;
-using ReflectionStudio.Managment;
-using LordaVex.Excel;
 using System.Security.Cryptography;
 
 namespace WPFExcelReport

@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.OracleClient;
 using Excel = Microsoft.Office.Interop.Excel;
 using ReflectionStudio.Core.Events;
-using ReflectionStudio.Core.Excel;
 using ReflectionStudio.Core.Database;
 
 namespace WPFExcelReport

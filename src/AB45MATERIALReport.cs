@@ -4,12 +4,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Net.Mail;
-using Excel;
 using ExcelX.ExcelLib;
 using ReflectionStudio.Core.Database;
 using ReflectionStudio.Core.Events;
 using ReflectionStudio.Core.Report.ExcelReport;
-using ReflectionStudio.Managment.Connection;
 
 namespace WPFExcelReport
 {

@@ -81,7 +81,7 @@ namespace ExcelX.ExcelLib
         {
             for (int row = row1; row <= row2; row++)
             {
-                (Sheet.GetRow(row - 1) ?? Sheet.CreateRow(row - 1)).ZeroHeight = true;
+                Sheet.GetRow(row - 1).ZeroHeight = true;
             }
         }
 

@@ -47,18 +47,6 @@ namespace WPFExcelReport
             setUI = _setUI;
         }
 
-        /// <summary>
-        /// Closes OracleDB whenever the collector finalizes this object, on the finalizer thread.
-        /// Any other holder of the same connection loses it at that point.
-        /// </summary>
-        ~AB45MATERIALData()
-        {
-            if (OracleDB != null)
-            {
-                OracleDB.Close();
-            }
-        }
-
         #region 设置值
 
         /// <summary>
@@ -195,13 +183,13 @@ namespace WPFExcelReport
                         STRING = DARA + ";";
                         // Duplicates are kept out in first-seen order. Empty producer names, which
                         // leave only ";", are skipped.
-                        if (!(GFABRIC1.Contains(STRING)) && STRING!= ";")
+                        if (!((";" + GFABRIC1).Contains(";" + STRING)) && STRING!= ";")
                         {
                             GFABRIC1 = GFABRIC1 + STRING;
                         }
 
                         STRING = dr["ABPART"].ToString().Trim() + "-" + dr["ABPFARBE"].ToString().Trim() + "-" + dr["ABPVAR"].ToString().Trim() + ";";
-                        if (!(GFABRIC2.Contains(STRING)) && STRING != ";")
+                        if (!((";" + GFABRIC2).Contains(";" + STRING)) && STRING != ";")
                         {
                             GFABRIC2 = GFABRIC2 + STRING;
                         }
@@ -315,9 +303,9 @@ namespace WPFExcelReport
 
                         KG = KG + Convert.ToDouble(dr["GABKG"].ToString());
 
-                        // Contains("") is always true, so a supplier without a name, from the
-                        // outer join, is never listed.
-                        if(!(STRING2.Contains(DARA)))
+                        // The split list always holds an empty entry, so a supplier without a
+                        // name, from the outer join, is never listed.
+                        if(!(STRING2.Split(';').Contains(DARA)))
                         {
                             STRING2 = STRING2 + DARA + ";";
                         }

@@ -131,9 +131,7 @@ namespace WPFExcelReport
             exAgent.Open(strExcelFiles);
             exAgent.Company = strCompany;
             exAgent.strExcelFile = strExcelFile;
-            // Month and day are not zero-padded, so 2024-1-12 and 2024-11-2 both give "2024112"
-            // and share one file name.
-            string dateTime = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString();
+            string dateTime = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString("00") + System.DateTime.Now.Day.ToString("00");
             Path = "Planning\\浆纱\\跟踪表" + dateTime + ".xls";
             // The sheet name is hour-minute with no padding, so two reports in the same minute
             // produce the same name.

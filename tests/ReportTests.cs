@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.OracleClient;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using ExcelX.ExcelLib;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -65,6 +68,31 @@ namespace WPFExcelReport.Tests
                 Assert.Equal(table.Rows[i]["ORDERNO"].ToString() == "AB-124-1", row.ZeroHeight);
             }
             Assert.False(report.exAgent._app.Visible);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void DropDataObject(Dictionary<string, object> dicParamater)
+        {
+            AB45MATERIALData m_DataX = new AB45MATERIALData(dicParamater);
+            m_DataX.OracleDB = (OracleConnection)dicParamater["OracleDB"];
+        }
+
+        /// <summary>
+        /// Each report replaces the screen's m_DataX, while the screen keeps using OracleDB.
+        /// Closing it raises StateChange here, even when it was never opened.
+        /// </summary>
+        [Fact]
+        public void Report_leaves_the_shared_connection_open_when_its_data_object_is_collected()
+        {
+            Dictionary<string, object> dicParamater = Program.Parameters();
+            bool closed = false;
+            ((OracleConnection)dicParamater["OracleDB"]).StateChange += (sender, e) => closed = true;
+
+            DropDataObject(dicParamater);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+
+            Assert.False(closed);
         }
 
         [Fact]

@@ -56,11 +56,6 @@ namespace ExcelX.ExcelLib
             }
         }
 
-        public object GetCellValue(int row, int col)
-        {
-            return Sheet.GetRow(row - 1)?.GetCell(col - 1)?.ToString();
-        }
-
         /// <summary>
         /// The texts of the range's cells run together; missing rows and cells give "".
         /// </summary>

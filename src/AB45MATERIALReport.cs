@@ -59,13 +59,13 @@ namespace WPFExcelReport
         /// sheet row, one cell per entry in columns. A column name missing from the table throws,
         /// and the catch stops filling at that point.
         /// </summary>
-        public void FillInExcelData(ArrayList columns, System.Data.DataSet setSoruce,int xStart=2,int yStart=1)
+        public void FillInExcelData(ArrayList columns, DataSet setSource,int xStart=2,int yStart=1)
         {
             try
             {
                 int i = xStart;
                 int j = yStart;
-                DataTable tableSource = setSoruce.Tables["YABPOS"];      
+                DataTable tableSource = setSource.Tables["YABPOS"];      
                 foreach (DataRow drData in tableSource.Rows)
                 {
                     j = yStart;  
@@ -94,22 +94,16 @@ namespace WPFExcelReport
         {
             try
             {
-                int nullRow, strTitleStart, strStart, strTitleEnd, strEnd, k;
-                nullRow = 0;
-                strTitleStart = 1;
-                strStart = 1;
-                    object ss1 = this.exAgent.GetCellValue(1, 1);
-                    strTitleStart = 3;
-                strTitleEnd = 5000;
-                strEnd = 6;
-                k = 7;
-                for (int sheetRow = strTitleStart; sheetRow <= strTitleEnd; sheetRow++)
+                int firstRow = 3;
+                int lastRow = 5000;
+                int firstColumn = 6;
+                int lastColumn = 7;
+                for (int sheetRow = firstRow; sheetRow <= lastRow; sheetRow++)
                 {
-                    string aa = this.exAgent.GetRangeValue(sheetRow, sheetRow, strEnd, k).Trim();
-                    if (aa == "0")
+                    string rangeText = this.exAgent.GetRangeValue(sheetRow, sheetRow, firstColumn, lastColumn).Trim();
+                    if (rangeText == "0")
                     {
-                        nullRow++;
-                        this.exAgent.HideRows(sheetRow, strEnd, sheetRow, k);
+                        this.exAgent.HideRows(sheetRow, firstColumn, sheetRow, lastColumn);
                     }
                 }
             }

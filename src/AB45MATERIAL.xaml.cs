@@ -34,7 +34,7 @@ namespace WPFExcelReport
         /// instead.
         /// </summary>
         public OracleCommand orlReadCommand = new OracleCommand();
-        public global::IntexReptServBLClient proxy;
+        public IntexReptServBLClient proxy;
         public INTEXDataSet setWorker = new INTEXDataSet();
         private Dictionary<string, object> dicParamater;
         private AB45MATERIALData m_Data;
@@ -56,7 +56,7 @@ namespace WPFExcelReport
 
         private DataRow dwUIABPOS;
         private DataSet setANINFOR = new DataSet();
-        private ExcelX.ExcelLib.ExcelAgent m_exAgent;
+        private ExcelAgent m_exAgent;
         private DataTable tableUI;
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace WPFExcelReport
             this.dicParamater = dicParamater;
 
             OracleDB = (OracleConnection)dicParamater["OracleDB"];
-            proxy = (global::IntexReptServBLClient)dicParamater["proxy"];
+            proxy = (IntexReptServBLClient)dicParamater["proxy"];
 
             m_Data = new AB45MATERIALData(OracleDB, proxy);
 
@@ -122,16 +122,7 @@ namespace WPFExcelReport
                 string strLFD = txtLFD.Text.Trim();
                 string strPOS = txtPOS.Text.Trim();
                 // IsChecked.Value throws if the check box is ever in the indeterminate state.
-                string strLastOrder = this.txtERLKZ.IsChecked.Value.ToString();
-                bool bLastOrder;
-                if (strLastOrder == "True")
-                {
-                    bLastOrder = true;
-                }
-                else
-                {
-                    bLastOrder = false;
-                }
+                bool bLastOrder = this.txtERLKZ.IsChecked.Value;
                 // A checked box sends a blank ABPERLKZ and an unchecked one sends "J"; the caption
                 // and the flag values run opposite ways, so check the query before swapping them.
                 if (bLastOrder)
@@ -156,10 +147,10 @@ namespace WPFExcelReport
                     // Same padding to three digits, e.g. "7" gives "007".
                     dwUIABPOS["ABPAUFPOS"] = m_Data.Right("000" + strPOS, 3);
                 }
-                dwUIABPOS["ARTICLE"] = this.txtArticle.Text.ToString().Trim(); ;
+                dwUIABPOS["ARTICLE"] = this.txtArticle.Text.Trim();
 
-                string strStartDate = this.gsendstartdate.Text.ToString().Trim();
-                string strEnDate = this.gsendenddate.Text.ToString().Trim();
+                string strStartDate = this.gsendstartdate.Text.Trim();
+                string strEnDate = this.gsendenddate.Text.Trim();
                 // Empty dates become open bounds, 20000101 to 29990101, so leaving both blank
                 // selects every date. Typed text is passed through unchecked.
                 if (strStartDate == "")
@@ -170,8 +161,8 @@ namespace WPFExcelReport
                 {
                     strEnDate = "29990101";
                 }
-                string rptStartDate = this.gsendstartdate1.Text.ToString().Trim();
-                string rptEnDate = this.gsendenddate1.Text.ToString().Trim();
+                string rptStartDate = this.gsendstartdate1.Text.Trim();
+                string rptEnDate = this.gsendenddate1.Text.Trim();
                 if (rptStartDate == "")
                 {
                     rptStartDate = "20000101";

@@ -101,23 +101,23 @@ namespace WPFExcelReport
                         // gb2312 then decodes them as Chinese. The value is trimmed before this
                         // round trip. Any character above U+00FF would become a '?' byte.
                         byte[] array = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(dr[STRING].ToString().Trim());
-                        string DARA = System.Text.Encoding.GetEncoding("gb2312").GetString(array);
-                        dr[STRING] = DARA;
+                        string text = System.Text.Encoding.GetEncoding("gb2312").GetString(array);
+                        dr[STRING] = text;
 
                         STRING = "BSFBEZ";
                         array = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(dr[STRING].ToString().Trim());
-                        DARA = System.Text.Encoding.GetEncoding("gb2312").GetString(array);
-                        dr[STRING] = DARA;
+                        text = System.Text.Encoding.GetEncoding("gb2312").GetString(array);
+                        dr[STRING] = text;
 
                         STRING = "DES";
                         array = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(dr[STRING].ToString().Trim());
-                        DARA = System.Text.Encoding.GetEncoding("gb2312").GetString(array);
-                        dr[STRING] = DARA;
+                        text = System.Text.Encoding.GetEncoding("gb2312").GetString(array);
+                        dr[STRING] = text;
 
                         STRING = "COLORDES";
                         array = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(dr[STRING].ToString().Trim());
-                        DARA = System.Text.Encoding.GetEncoding("gb2312").GetString(array);
-                        dr[STRING] = DARA;
+                        text = System.Text.Encoding.GetEncoding("gb2312").GetString(array);
+                        dr[STRING] = text;
 
 
                         // The running number and position are converted to integers, so leading
@@ -178,9 +178,9 @@ namespace WPFExcelReport
                     {      
                         STRING = "GPRODUCER";
                         byte[] array = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(dr[STRING].ToString().Trim());
-                        string DARA = System.Text.Encoding.GetEncoding("gb2312").GetString(array);
-                        dr[STRING] = DARA;
-                        STRING = DARA + ";";
+                        string text = System.Text.Encoding.GetEncoding("gb2312").GetString(array);
+                        dr[STRING] = text;
+                        STRING = text + ";";
                         // Duplicates are kept out in first-seen order. Empty producer names, which
                         // leave only ";", are skipped.
                         if (!((";" + GFABRIC1).Contains(";" + STRING)) && STRING!= ";")
@@ -298,16 +298,16 @@ namespace WPFExcelReport
                     {
                         STRING = "LSNAME1";
                         byte[] array = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(dr[STRING].ToString().Trim());
-                        string DARA = System.Text.Encoding.GetEncoding("gb2312").GetString(array);
-                        dr[STRING] = DARA;
+                        string text = System.Text.Encoding.GetEncoding("gb2312").GetString(array);
+                        dr[STRING] = text;
 
                         KG = KG + Convert.ToDouble(dr["GABKG"].ToString());
 
                         // The split list always holds an empty entry, so a supplier without a
                         // name, from the outer join, is never listed.
-                        if(!(STRING2.Split(';').Contains(DARA)))
+                        if(!(STRING2.Split(';').Contains(text)))
                         {
-                            STRING2 = STRING2 + DARA + ";";
+                            STRING2 = STRING2 + text + ";";
                         }
                     }
                     STRING2 = STRING2 + "***";
